@@ -275,9 +275,10 @@ namespace CrocLocalisationTool.Services
 
                 foreach (var keyValuePair in keyCollection)
                 {
-                    // GetLocKey returns only the first localizer call in a file. The check is a
-                    // substring Contains on that result. The file is re-read for each key.
-                    if (new Processor().GetLocKey(File.ReadAllText(file)).Contains(keyValuePair.Key))
+                    // GetLocKey returns only the first localizer call in a line, so each line is
+                    // handed to it. The check is a substring Contains on that result. The file is
+                    // re-read for each key.
+                    if (File.ReadAllLines(file).Any(line => new Processor().GetLocKey(line).Contains(keyValuePair.Key)))
                     {
                         // The update only moves a key from false to true. Concurrent hits on the
                         // same key therefore give the same result.

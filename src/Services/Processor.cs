@@ -17,15 +17,14 @@ internal class Processor
         }
 
         // "(" finden
-        var klammer = content[..^start].LastIndexOf("(", StringComparison.Ordinal);
+        var klammer = content[..(start + 20)].LastIndexOf("(", StringComparison.Ordinal);
         if (klammer == -1)
         {
             return string.Empty; // nach vorne hin kein "(" gefunden
         }
 
-        // Moves start 16 characters past the match position. The offsets below depend on this
-        // value.
-        start += 16;
+        // Moves start past the 21 characters of the match, onto the first character of the key.
+        start += 21;
 
         // das nächst kommende " steht auf das Ende des Strings
         var end = content[start..].IndexOf(@"""", StringComparison.Ordinal);
@@ -41,7 +40,7 @@ internal class Processor
             return string.Empty; // nach vorne hin kein ")" gefunden (als Abschluss von >>@Localizer.Localize(...)<<)
         }
 
-        if (content[..^restKlammer].LastIndexOf("(", StringComparison.Ordinal) != -1)
+        if (content[start..(start + restKlammer)].LastIndexOf("(", StringComparison.Ordinal) != -1)
         {
             return string.Empty; // wenn innen Klammern stehen, wird die Zeile verworfen
         }

@@ -102,6 +102,20 @@ public class ProgramTests
     }
 
     [Fact]
+    public void Unused_ReportsOnlyTheKeysThatNoSourceLineCalls()
+    {
+        Write("res/de-DE/common.txt", "# Kommentar", "Home.Title=Startseite", "Button.Save=Speichern", "Nav.Home=Start", "Home.Unused=Nie benutzt");
+        Write("web/Pages/Index.razor", "<h1>@Localizer.Localize(\"Home.Title\")</h1>", "<button>@Localizer.Localize(\"Button.Save\")</button>");
+        Write("web/Shared/Nav.razor", "<a>@Localizer.Localize(\"Nav.Home\")</a>");
+        Write("web/bin/tool.exe", "@Localizer.Localize(\"Home.Unused\")");
+
+        string report = Run("unused", Path.Combine(_root, "res"), Path.Combine(_root, "web"), "de-DE", "--console");
+
+        Assert.Contains("Datei ist keine Text-Datei", report);
+        Assert.EndsWith("Not used keys:\nHome.Unused not found\n", report);
+    }
+
+    [Fact]
     public void Diff_WritesEntriesThatTheOtherFileLacksWithRepeats()
     {
         string source = Write("source.txt", "a", "b", "a", "c");
