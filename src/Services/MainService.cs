@@ -138,8 +138,9 @@ namespace CrocLocalisationTool.Services
                     // line that does not start with '#' is then written out.
                     if (language.Name.EndsWith("de-DE") == false)
                     {
-                        // The collection is searched for the exact line.
-                        if (collection.Find(x => x == itemOriginal) != null)
+                        // The line counts as found only if it stands in the collection more than
+                        // once, so its own entry is not a match.
+                        if (collection.Count(x => x == itemOriginal) > 1)
                         {
                             continue;
                         }
@@ -154,7 +155,7 @@ namespace CrocLocalisationTool.Services
 
                     if (language.Name.EndsWith("de-DE") == false)
                     {
-                        if (collection.Contains(splits.Last().Trim()))
+                        if (collection.Where(x => x != itemOriginal).Contains(splits.Last().Trim()))
                         {
                             continue;
                         }

@@ -36,17 +36,20 @@ public class ProgramTests
     }
 
     [Fact]
-    public void Single_ListsEveryEntryOfDeDeAndOnlyHeaderAndFooterElsewhere()
+    public void Single_ListsEveryEntryOfDeDeAndElsewhereTheLinesThatNoOtherLineMatches()
     {
         Write("res/de-DE/a.txt", "# Kommentar", "", "Home.Title=Startseite", "Button.Save=Speichern");
-        Write("res/en-US/a.txt", "Home.Title=Home");
+        Write("res/en-US/a.txt", "Home.Title=Home", "Button.Save=Save", "Only.A=A");
+        Write("res/en-US/b.txt", "Home.Title=Home", "Save", "Back");
         string de = Path.Combine(_root, "res", "de-DE");
         string en = Path.Combine(_root, "res", "en-US");
 
         string report = Run("single", Path.Combine(_root, "res"), "--console");
 
         Assert.Contains($"Errors in {de}:\nHome.Title=Startseite\nButton.Save=Speichern\n{de}: finished", report);
-        Assert.Contains($"Errors in {en}:\n{en}: finished", report);
+        // The order of the files is up to the file system.
+        string enSection = report.Split($"Errors in {en}:\n")[1].Split($"{en}: finished")[0];
+        Assert.Equal(new List<string> { "Back", "Only.A=A", "Save" }, enSection.Split('\n', StringSplitOptions.RemoveEmptyEntries).Order());
     }
 
     [Fact]
