@@ -274,12 +274,14 @@ namespace CrocLocalisationTool.Services
                     return;
                 }
 
+                // GetLocKey returns only the first localizer call in a line, so each line is handed
+                // to it, once per file.
+                List<string> locKeys = File.ReadAllLines(file).Select(line => new Processor().GetLocKey(line)).ToList();
+
                 foreach (var keyValuePair in keyCollection)
                 {
-                    // GetLocKey returns only the first localizer call in a line, so each line is
-                    // handed to it. The check is a substring Contains on that result. The file is
-                    // re-read for each key.
-                    if (File.ReadAllLines(file).Any(line => new Processor().GetLocKey(line).Contains(keyValuePair.Key)))
+                    // The check is a substring Contains on those results.
+                    if (locKeys.Any(locKey => locKey.Contains(keyValuePair.Key)))
                     {
                         // The update only moves a key from false to true. Concurrent hits on the
                         // same key therefore give the same result.
