@@ -199,18 +199,18 @@ namespace CrocLocalisationTool.Services
 
             writer.Write("Duplicate detection");
 
-            foreach (IGrouping<string, KeyValuePair<string, string>> keyValuePair in collection.GroupBy(x => x.Key))
+            foreach (IGrouping<string, KeyValuePair<string, string>> group in collection.GroupBy(x => x.Key))
             {
                 // A group is reported only if its key occurs at least twice, across all files
                 // together.
-                if (keyValuePair.Count() < 2)
+                if (group.Count() < 2)
                 {
                     continue;
                 }
 
                 writer.Write("Duplicate");
 
-                foreach (KeyValuePair<string, string> item in keyValuePair)
+                foreach (KeyValuePair<string, string> item in group)
                 {
                     writer.Write(item.Value);
                 }
