@@ -161,7 +161,7 @@ namespace CrocLocalisationTool.Services
                         }
                     }
 
-                    writer.Write($"{itemOriginal}");
+                    writer.Write(itemOriginal);
                 }
 
                 writer.Write($"{language.Name}: finished \r\n");
